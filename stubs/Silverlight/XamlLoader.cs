@@ -48,10 +48,10 @@ namespace System.Windows
                 }
             }
 
+            DataTemplate template = target as DataTemplate;
             foreach (XElement child in element.Elements())
             {
                 string name = child.Name.LocalName;
-                DataTemplate template = target as DataTemplate;
                 if (name.Contains("."))
                 {
                     XElement value = child.Elements().FirstOrDefault();
