@@ -84,6 +84,13 @@ namespace GroupByCheckBoxSolution.Tests
             Assert.False(Box(rows[3]).IsChecked);
             Assert.False(Box(rows[0]).IsChecked);
             Assert.True(Box(rows[4]).IsChecked);
+
+            grid.GroupDescriptors.Insert(1, new GroupDescriptor { Member = "Age" });
+            grid.SelectedItems.Remove(rows[4].Group.Items[0]);
+            rows = grid.ChildrenOfType<GridViewGroupRow>();
+            Assert.True(Box(rows[21]).IsChecked);
+            Assert.False(Box(rows[1]).IsChecked);
+            Assert.False(Box(rows[0]).IsChecked);
         }
 
         private static RadGridView StartGroupedByCityAndName()

@@ -150,7 +150,7 @@ namespace GroupByCheckBoxSolution
             if (parent != null)
             {
                 var checkbox = parent.ChildrenOfType<CheckBox>().FirstOrDefault();
-                checkbox.IsChecked = doCheck;
+                checkbox.IsChecked = doCheck && parent.ChildrenOfType<GridViewGroupRow>().All(row => row.ChildrenOfType<CheckBox>().FirstOrDefault().IsChecked == true);
 
                 this.recursiveCheckOrUncheckParents(parent, doCheck);
             }
