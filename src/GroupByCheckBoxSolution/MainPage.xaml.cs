@@ -122,16 +122,16 @@ namespace GroupByCheckBoxSolution
                 var checkbox = groupRow.ChildrenOfType<CheckBox>().FirstOrDefault();
                 QueryableCollectionViewGroup grp = groupRow.DataContext as QueryableCollectionViewGroup;
 
-                int seled = 0;
+                int selectedCount = 0;
                 foreach (var item in grp.Items)
                 {
                     if (this.DataGrid.SelectedItems.Contains(item))
                     {
-                        seled++;
+                        selectedCount++;
                     }
                 }
 
-                if (seled == grp.ItemCount)
+                if (selectedCount == grp.ItemCount)
                 {
                     checkbox.IsChecked = true;
                     this.recursiveCheckOrUncheckParents(groupRow, true);
@@ -180,7 +180,7 @@ namespace GroupByCheckBoxSolution
                             var innerRows = grprow.ChildrenOfType<GridViewGroupRow>();
                             if (innerRows.Count > 0)
                             {
-                                int count = 0, count2 = 0;
+                                int count = 0, checkedCount = 0;
 
                                 foreach (var grp in innerRows)
                                 {
@@ -189,12 +189,12 @@ namespace GroupByCheckBoxSolution
                                         count++;
                                         var cbox = grp.ChildrenOfType<CheckBox>().FirstOrDefault();
                                         if (cbox.IsChecked == true)
-                                            count2++;
+                                            checkedCount++;
                                     }
                                 }
 
                                 var topCbox = grprow.ChildrenOfType<CheckBox>().FirstOrDefault();
-                                if (count2 == count)
+                                if (checkedCount == count)
                                     topCbox.IsChecked = true;
                                 else
                                     topCbox.IsChecked = false;
